@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IXRIRIO.Resources;
-using IXRIRIO.Core;
 using IXRIRIO.CoreObjects;
-using IXRIRIO.Math;
 
 
 namespace IXRIRIO.Trovis3730_TV4

@@ -17,5 +17,24 @@ namespace IXRIRIO.Trovis3730_TV4
             CModifyPasswordESD obj = new CModifyPasswordESD();
             return (CSimpleActionResult)obj.work(a_data, a_info);
         }
+
+        /// <summary>
+        /// Splits a communication error text for the message box: the first line is the text, what
+        /// follows the first line break is the detail text, empty without a line break.
+        /// </summary>
+        public static void splitMessageBoxText(string a_strText, out string a_strMessageBoxText, out string a_strDetailText)
+        {
+            int nLineBreak = a_strText.IndexOf('\n');
+            if (nLineBreak < 0)
+            {
+                a_strMessageBoxText = a_strText;
+                a_strDetailText = "";
+            }
+            else
+            {
+                a_strMessageBoxText = a_strText.Substring(0, nLineBreak).TrimEnd('\r');
+                a_strDetailText = a_strText.Substring(nLineBreak + 1);
+            }
+        }
     }
 }

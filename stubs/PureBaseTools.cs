@@ -1,0 +1,5 @@
+// Stand-in for the framework namespace IXRIRIO.PureBaseTools (the maker's library, not available here).
+namespace IXRIRIO.PureBaseTools
+{
+    public delegate void MethodInvoker();
+}
