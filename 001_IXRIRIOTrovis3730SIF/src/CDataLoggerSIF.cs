@@ -11,6 +11,7 @@ using IXRIRIO.TroFileManager;
 using IXRIRIO.TrovisCommonSIF;
 using IXRIRIO.TurboDataSet;
 using IXRIRIO.TV4Interfaces;
+using IXRIRIO.Trovis3730_TV4;
 using System;
 
 using System.Collections.Generic;

@@ -17,6 +17,7 @@ using IXRIRIO.TrovisCommonSIF;
 using IXRIRIO.TroFileManager;
 using IXRIRIO.TurboDataSet;
 using IXRIRIO.TV4Interfaces;
+using IXRIRIO.Trovis3730_TV4;
 using System.Globalization;
 using System.IO;
 

@@ -6,7 +6,7 @@ namespace IXRIRIO.Trovis3730_TV4
   /// <summary>
   /// Statische Klasse zum Verwalten der Sprache und der LanguageRessource
   /// </summary>
-  internal class CStaticLanguage
+  public class CStaticLanguage
   {
     /// <summary>
     /// Die Sprache
