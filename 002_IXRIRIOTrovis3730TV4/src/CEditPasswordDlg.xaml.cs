@@ -58,5 +58,13 @@ namespace IXRIRIO.Trovis3730_TV4
             // "0..9999" and the slider starts at 0.
             m_ctrlValueNumericSlider.Value = a_nMin;
         }
+
+        /// <summary>
+        /// OK closes the dialog with a result of true, so that the password is written
+        /// </summary>
+        private void m_ctrlOkButton_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
     }
 }
