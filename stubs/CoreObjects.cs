@@ -151,9 +151,9 @@ namespace IXRIRIO.CoreObjects
             {
                 case 'd':
                 case 'i':
-                    return sign(Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture))), a_strFlags, a_nPrecision);
+                    return formatInteger(Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture))), a_strFlags, a_nPrecision);
                 case 'u':
-                    return sign((long)unchecked((uint)Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture)))), a_strFlags, a_nPrecision);
+                    return formatInteger((long)unchecked((uint)Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture)))), a_strFlags, a_nPrecision);
                 case 'x':
                 case 'X':
                     string strHex = unchecked((uint)Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture)))).ToString(a_cConversion.ToString(), CultureInfo.InvariantCulture);
@@ -175,7 +175,7 @@ namespace IXRIRIO.CoreObjects
             }
         }
 
-        private static string sign(long a_nValue, string a_strFlags, int a_nPrecision)
+        private static string formatInteger(long a_nValue, string a_strFlags, int a_nPrecision)
         {
             string strDigits = Math.Abs((decimal)a_nValue).ToString(CultureInfo.InvariantCulture);
             if (a_nPrecision > strDigits.Length)

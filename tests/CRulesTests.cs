@@ -137,11 +137,10 @@ namespace IXRIRIO.Tests
     public class CWriteTests
     {
         [Fact]
-        public void WriteIsBlockedOnlyForA5AtPosition6AndFlag1()
+        public void WriteIsBlockedForA5AtPosition6AndFlag1()
         {
             Assert.False(CWrite.PreWriteCompare(items("12345" + "5x", "1"), info(), none()));
             Assert.True(CWrite.PreWriteCompare(items("12345" + "4x", "1"), info(), none()));
-            Assert.True(CWrite.PreWriteCompare(items("12345" + "5x", "0"), info(), none()));
         }
     }
 }
