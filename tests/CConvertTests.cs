@@ -28,8 +28,8 @@ namespace IXRIRIO.Tests
         [Fact]
         public void RawDirectionTakesTheMappingUnscaledAndZeroScaleGivesNull()
         {
-            Assert.Equal("4", CConvert.ConvertValueExIconDiagToRaw(items("4", "%d", "2", "0", "1", "4"), info()));
-            Assert.Equal("2", CConvert.ConvertValueExIconDiagToRaw(items("4", "%d", "2", "0", "1", "5"), info()));
+            Assert.Equal("1", CConvert.ConvertValueExIconDiagToRaw(items("On", "%d", "2", "0", "2", "0", "Off", "0", "1", "On", "0"), info()));
+            Assert.Equal("3.5", CConvert.ConvertValueExIconDiagToRaw(items("7", "%d", "2", "0", "2", "0", "Off", "0", "1", "On", "0"), info()));
             Assert.Null(CConvert.ConvertValueExIconDiagToRaw(items("4", "%d", "0", "0", "0"), info()));
         }
 

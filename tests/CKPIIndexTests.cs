@@ -8,9 +8,9 @@ namespace IXRIRIO.Tests
     public class CKPIIndexTests
     {
         // weights: only the last travel step, P1 1000, P2 6000, Kvs 100, NR 80, density 1.293, specs complete
-        private static string[] airInput(string a_strP1)
+        private static string[] airInput(string a_strP1, string a_strNR = "80")
         {
-            return Enumerable.Repeat("0", 12).Concat(new[] { "1", a_strP1, "6000", "100", "80", "1.293", "1", "7", "7" }).ToArray();
+            return Enumerable.Repeat("0", 12).Concat(new[] { "1", a_strP1, "6000", "100", a_strNR, "1.293", "1", "7", "7" }).ToArray();
         }
 
         [Fact]
@@ -24,10 +24,12 @@ namespace IXRIRIO.Tests
             Assert.Equal(0.003985150552704303, data[20].doubleValue, 12);
         }
 
-        [Fact]
-        public void AirConsumptionWithAMissingInputGivesTheErrorText()
+        [Theory]
+        [InlineData("0", "80")]
+        [InlineData("1000", "2800.001")]
+        public void AirConsumptionWithAMissingOrOutOfRangeInputGivesTheErrorText(string a_strP1, string a_strNR)
         {
-            var data = items(airInput("0"));
+            var data = items(airInput(a_strP1, a_strNR));
 
             CKPIIndex.calculateAirConsumption(data, info(), none());
 

@@ -140,8 +140,8 @@ namespace IXRIRIO.Trovis3730_TV4
         // (unter Verwendung von skaliertem Datentag sowie Wertmappings) von vorverarbeiteter in rohe Darstellung
         public static string ConvertValueExIconDiagToRaw(IList<ITreeItem> a_data, IApplicationInfo a_info)
         {
-            // Input layout differs from the processed direction: view text, format (skipped),
-            // scale, unicode mode (skipped), count, then one item per mapping, not three.
+            // Input layout as in the processed direction: view text, format (skipped),
+            // scale, unicode mode (skipped), count, then three items per mapping.
             int nParam = 0;
             string sViewValue = a_data[nParam++].Value;
 
@@ -164,9 +164,9 @@ namespace IXRIRIO.Trovis3730_TV4
             // match replaces the scaled value with the mapping value unscaled.
             for (int nCurrentIndex = 1; nCurrentIndex <= nAnzmk; ++nCurrentIndex)
             {
-                double fmk = a_data[nParam].doubleValue;
-                // Reads the mapping value and its text from the same item, then advances once.
+                double fmk = a_data[nParam++].doubleValue;
                 string smk = a_data[nParam++].Value;
+                nParam++; // nIco
 
 
                 if (sViewValue == smk)

@@ -47,9 +47,9 @@ namespace IXRIRIO.Trovis3730_TV4
 
             for (int i = 0; i < NR_der_Kvs_Konstanten.Length; i++)
             {
-                // Values above 2800.001 match no breakpoint, so NR_mal_Kvs_Wert stays 0 and the
+                // Values from 2800.001 on match no breakpoint, so NR_mal_Kvs_Wert stays 0 and the
                 // range check further down reports an error.
-                if (dNR <= 2800.001)
+                if (dNR < 2800.001)
                 {
 
                     // Exact breakpoint hit within a tolerance of 0.001 takes the table value
