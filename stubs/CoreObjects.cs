@@ -151,12 +151,12 @@ namespace IXRIRIO.CoreObjects
             {
                 case 'd':
                 case 'i':
-                    return formatInteger(Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture))), a_strFlags, a_nPrecision);
+                    return formatInteger(truncate(a_arg), a_strFlags, a_nPrecision);
                 case 'u':
-                    return formatInteger((long)unchecked((uint)Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture)))), a_strFlags, a_nPrecision);
+                    return formatInteger((long)unchecked((uint)truncate(a_arg)), a_strFlags, a_nPrecision);
                 case 'x':
                 case 'X':
-                    string strHex = unchecked((uint)Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture)))).ToString(a_cConversion.ToString(), CultureInfo.InvariantCulture);
+                    string strHex = unchecked((uint)truncate(a_arg)).ToString(a_cConversion.ToString(), CultureInfo.InvariantCulture);
                     return a_nPrecision > strHex.Length ? strHex.PadLeft(a_nPrecision, '0') : strHex;
                 case 'f':
                 case 'F':
@@ -173,6 +173,11 @@ namespace IXRIRIO.CoreObjects
                 default:
                     return "%" + a_cConversion;
             }
+        }
+
+        private static long truncate(object a_arg)
+        {
+            return Convert.ToInt64(Math.Truncate(Convert.ToDouble(a_arg, CultureInfo.InvariantCulture)));
         }
 
         private static string formatInteger(long a_nValue, string a_strFlags, int a_nPrecision)
