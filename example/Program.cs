@@ -89,8 +89,6 @@ namespace IXRIRIO.Example
             double[] values = a_args.Select(arg => double.Parse(arg, CultureInfo.InvariantCulture)).ToArray();
             CKvCharacteristicParameter parameter = new CKvCharacteristicParameter
             {
-                // the loader records its codes only while the ID is negative
-                nKvCharacteristicID = -1,
                 fTravel = values[0],
                 fTypeDesignation = values[1],
                 nNominalRangeUnit = (int)values[2],

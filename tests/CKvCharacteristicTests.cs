@@ -10,13 +10,12 @@ namespace IXRIRIO.Tests
     public class CKvCharacteristicTests
     {
         /// <summary>
-        /// Looks a valve up in the table shipped with the module, starting at ID -1 as the loader expects.
+        /// Looks a valve up in the table shipped with the module with a new parameter object.
         /// </summary>
         private static CKvCharacteristicParameter lookUp(double a_fKvs, int a_nValveType)
         {
             CKvCharacteristicParameter parameter = new CKvCharacteristicParameter
             {
-                nKvCharacteristicID = -1,
                 fTravel = 15,
                 fTypeDesignation = 3241,
                 nNominalRangeUnit = 0,

@@ -15,7 +15,7 @@ namespace IXRIRIO.Tests
         [InlineData("MAX_XRangeAnfang", "80", new[] { "120" })]
         [InlineData("MIN_XRangeEnde", "100", new[] { "90" })]
         [InlineData("MAX_XRangeStartPercent", "22.6", new[] { "30", "37", "1", "0", "0" })]
-        [InlineData("MIN_XRangeEndPercent", "12", new[] { "50", "37", "0", "0", "0", "60" })]
+        [InlineData("MIN_XRangeEndPercent", "60", new[] { "50", "37", "0", "0", "0", "60" })]
         [InlineData("MAX_XRangeEnd", "40", new[] { "1", "30", "40", "1", "10" })]
         [InlineData("WRangeStart", "0.0..80", new[] { "0", "100" })]
         [InlineData("WRangeEnd", "14..20.0", new[] { "1", "10" })]

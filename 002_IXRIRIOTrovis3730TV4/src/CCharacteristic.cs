@@ -404,7 +404,7 @@ namespace IXRIRIO.Trovis3730_TV4
         /// Converts a border percentage into the a_fCodeA..a_fCodeB span, mirrored for closing
         /// direction, and then onto the output unit scale.
         /// </summary>
-        public static double calculateBorders(double a_fCodeA, double a_fCodeB, double a_fBorder, int a_nDirection, int a_nUnit, int a_nArea, int a_nOffset, string a_strCode12Unit)
+        public static double calculateBorders(double a_fCodeA, double a_fCodeB, double a_fBorder, int a_nDirection, int a_nUnit, double a_fArea, int a_nOffset, string a_strCode12Unit)
         {
             double fNewBorder;
 
@@ -412,12 +412,12 @@ namespace IXRIRIO.Trovis3730_TV4
             // voltage branch, where area 1 and offset 0 leave the value unchanged.
             if(a_nUnit == 1 && a_strCode12Unit != "mA")
             {//current unit
-                // Example: area 16 becomes 1600, so a border of 50 gives 50 / 1600 + 4 = 4.03125.
-                a_nArea = 100 * a_nArea;//16 because of area for 4-20mA and 100 because of values in arrays
+                // Example: area 16 becomes 6.25, so a border of 50 gives 50 / 6.25 + 4 = 12.
+                a_fArea = 100 / a_fArea;//16 because of area for 4-20mA and 100 because of values in arrays
             }
             else
             {//voltage
-                a_nArea = 1;
+                a_fArea = 1;
                 a_nOffset = 0;
             }
             if (a_nDirection == 0)//close
@@ -429,7 +429,7 @@ namespace IXRIRIO.Trovis3730_TV4
                 fNewBorder = (a_fBorder / 100) * (a_fCodeB - a_fCodeA) + a_fCodeA;
             }
 
-            return fNewBorder / a_nArea + a_nOffset;
+            return fNewBorder / a_fArea + a_nOffset;
         }
 
         /// <summary>

@@ -26,7 +26,8 @@ namespace IXRIRIO.Trovis3730_TV4
         private const int VALVE_APPLICATION_TYPE_DIGITAL = 1;
 
         /// <summary>
-        /// Set in work and disposed in its finally block, so each instance serves a single run.
+        /// Set in work and released in its finally block, so each instance serves a single run. The
+        /// adapter belongs to the application info, which hands it to later functions too.
         /// </summary>
         private IXRIRIO.TV4Interfaces.IEasyCommunicationAdapter m_communication = null;
         private Window m_dlgFinalValue;
@@ -54,7 +55,7 @@ namespace IXRIRIO.Trovis3730_TV4
                 {
                     string strValveApplicationType = m_communication.readSyncWithMessageQueue(CMD_VALVE_APPLICATION_TYPE);
                     // A null read result ends the function with false; the finally block still
-                    // disposes the adapter.
+                    // releases the adapter.
                     if (strValveApplicationType == null)
                     {
                         return false;
@@ -169,11 +170,11 @@ namespace IXRIRIO.Trovis3730_TV4
 
             finally
             {
-                // Runs on every exit, so the adapter is always disposed and set to null, even
-                // after an early return or an exception.
+                // Runs on every exit, so the error handler is always detached from the adapter
+                // and the adapter set to null, even after an early return or an exception.
                 if (m_communication != null)
                 {
-                    m_communication.Dispose();
+                    m_communication.errorResultEvent -= Communication_errorResultEvent;
 
                     m_communication = null;
                 }

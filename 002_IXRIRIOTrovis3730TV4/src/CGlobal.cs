@@ -22,8 +22,8 @@ namespace IXRIRIO.Trovis3730_TV4
             bool enableSafetyAir2OpenParameters = (dp2Type == 3 && safetyPosConfig == 0) ? true : false;
 
             // Items 4 and 5 are optional; the deviation limit logic runs only when the list has
-            // more than 4 items.
-            bool enableDevLimit = (a_data.Count > 4);
+            // more than 5 items.
+            bool enableDevLimit = (a_data.Count > 5);
 
             //enable/disable acting times parameters
             if (enableSafetyAir2OpenParameters == true)

@@ -77,12 +77,12 @@ namespace IXRIRIO.Trovis3730_TV4
         public void loadKvCharacteristic(String a_strPath)
         {
             String strNewPath = Path.Combine(a_strPath, "Trovis3730_6__chc.xml");
-            // The same path is not read again. An unchanged file on the same path is not reloaded
-            // either.
+            // A path read successfully is not read again. An unchanged file on the same path is not
+            // reloaded either.
             if (m_strKvCharacteristicPath != strNewPath)
             {
+                ds.readXml(strNewPath);
                 m_strKvCharacteristicPath = strNewPath;
-                ds.readXml(m_strKvCharacteristicPath);
             }
         }
 

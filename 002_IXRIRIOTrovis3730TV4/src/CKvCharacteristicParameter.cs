@@ -14,10 +14,10 @@ namespace IXRIRIO.Trovis3730_TV4
         }
 
         /// <summary>
-        /// A negative value is an error or search-progress code set by the loader. It must start
-        /// negative for the loader to record error codes.
+        /// A negative value is an error or search-progress code set by the loader. It starts at -1,
+        /// because the loader records error codes only while it is negative.
         /// </summary>
-        int mKvCharacteristicID;
+        int mKvCharacteristicID = -1;
         public int nKvCharacteristicID
         {
             get { return mKvCharacteristicID; }

@@ -189,9 +189,10 @@ namespace IXRIRIO.Trovis3730_TV4
             {
                 Close();
             }
-            else
+            else if (m_nWriteCommandInQueue == CMD_NO)
             {
-                // Polling continues only while the window is not closing.
+                // Polling continues only while the window is not closing and no write chain is
+                // running; the chain's last step restarts it.
                 m_ctrlTimer.IsEnabled = true;
             }
         }

@@ -124,9 +124,10 @@ namespace IXRIRIO.Trovis3730_TV4
       {
         Close();
       }
-      else
+      else if (m_nWriteCommandInQueue == CMD_NO)
       {
-        // Restarts the 200 ms delay before the next position read.
+        // Restarts the 200 ms delay before the next position read, unless a write chain is
+        // running; its limit step restarts polling.
         m_ctrlTimer.IsEnabled = true;
       }
     }

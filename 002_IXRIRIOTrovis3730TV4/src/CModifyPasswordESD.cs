@@ -53,10 +53,9 @@ namespace IXRIRIO.Trovis3730_TV4
 
         bool bResult = ctrlEasyCommunicationAdapter.writeSyncWithMessageQueue(a_data[4].Value, strPassword);
 
-        // Detached and disposed before returning; the adapter from the application info is not
-        // used again here.
+        // Detached before returning; the adapter belongs to the application info, which hands it
+        // to later dialogs too, so it is not disposed here.
         ctrlEasyCommunicationAdapter.errorResultEvent -= new ErrorEventHandler(m_communication_errorResultEvent);
-        ctrlEasyCommunicationAdapter.Dispose();
 
         return bResult;
       }

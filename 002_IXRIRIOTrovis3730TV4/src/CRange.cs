@@ -137,10 +137,10 @@ namespace IXRIRIO.Trovis3730_TV4
             double range = QmaxFNRV * 20 / 100;
             double result = WxE + oneDecimalPlace(range);
 
-            // Only for size code 0 does an overshoot fall back to 20 % of checkHigh.
+            // Only for size code 0 is an overshoot clamped to checkHigh.
             if (result > checkHigh && CmBd == 0)
             {
-                result = checkHigh * 0.2;
+                result = checkHigh;
             }
             return (result).ToString("r", CultureInfo.InvariantCulture);
         }
