@@ -663,9 +663,9 @@ namespace IXRIRIO.Trovis3730_SIF
           m_graphInfos[1].lineGraph.dataCore.graphPoints.Add(new TGraphPoint(){x = t,y = w, isVisible = true});
           m_graphInfos[2].lineGraph.dataCore.graphPoints.Add(new TGraphPoint(){x = t,y = e, isVisible = true});
           m_graphInfos[3].lineGraph.dataCore.graphPoints.Add(new TGraphPoint(){x = t,y = y, isVisible = true});
-          // The stored index is Count after the Add, one past this point's index. Duplicate keys
-          // from the file make Add throw.
-          m_XCoordinateDictionary.Add((uint)Math.Round(t*10),m_graphInfos[0].lineGraph.dataCore.graphPoints.Count);
+          // The stored index is this point's index, Count - 1 after the Add. Duplicate keys from
+          // the file make Add throw.
+          m_XCoordinateDictionary.Add((uint)Math.Round(t*10),m_graphInfos[0].lineGraph.dataCore.graphPoints.Count - 1);
         }
       }
       // The inline fallback has 100 parameter slots per curve, with IDs at base+0 to base+99.
@@ -675,8 +675,8 @@ namespace IXRIRIO.Trovis3730_SIF
         bool parseSuccessful = true;
         double t = 0;
         parseSuccessful = parseSuccessful & double.TryParse(a_file.parameterData.getByTroItem((m_nXAxeParameterID+i).ToString()).Value,NumberStyles.Float,CultureInfo.InvariantCulture,out t);
-        // If the table was missing, the first inline time becomes the base.
-        if(double.IsNaN(m_fT))
+        // If the table was missing, the first inline time that parses becomes the base.
+        if(double.IsNaN(m_fT) && parseSuccessful)
         {
           m_fT = t;
         }
@@ -800,6 +800,7 @@ namespace IXRIRIO.Trovis3730_SIF
         graphInfo.lineGraph.dataCore.graphPoints.Clear();
         graphInfo.applyDefaults();
       }
+      m_XCoordinateDictionary.Clear();
       ((CXMarkMainGraphPanel)m_ctrlIGfWPFControl.foregroundMainGraphPanel).clearXMarkers();
 
       update();
@@ -1052,6 +1053,7 @@ namespace IXRIRIO.Trovis3730_SIF
           if(points.Count > MAX_POINTS)
           {
             removePoints(ref zeit);
+            dictionaryKey = (uint)Math.Round(zeit*10);
           }
           if(points.Count!=0)
           {

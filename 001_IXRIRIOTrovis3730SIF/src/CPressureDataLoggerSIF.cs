@@ -624,9 +624,9 @@ namespace IXRIRIO.Trovis3730_SIF
 					m_graphInfos[2].lineGraph.dataCore.graphPoints.Add( new TGraphPoint() { x = t, y = e, isVisible = true } );
 					m_graphInfos[3].lineGraph.dataCore.graphPoints.Add( new TGraphPoint() { x = t, y = P_out, isVisible = true } );
 
-					// Keys here are the count after adding, one higher than the index
-					// decompressAndAddData stores.
-					m_XCoordinateDictionary.Add( (UInt32)Math.Round( t * 10 ), m_graphInfos[0].lineGraph.dataCore.graphPoints.Count );
+					// Keys here map to the point's index, Count - 1 after adding, as
+					// decompressAndAddData stores it.
+					m_XCoordinateDictionary.Add( (UInt32)Math.Round( t * 10 ), m_graphInfos[0].lineGraph.dataCore.graphPoints.Count - 1 );
 				}
 			}
 
@@ -714,6 +714,7 @@ namespace IXRIRIO.Trovis3730_SIF
 				gInfo.lineGraph.dataCore.graphPoints.Clear();
 				gInfo.applyDefaults();
 			}
+			m_XCoordinateDictionary.Clear();
 
 			( (CXMarkMainGraphPanel)m_ctrlIGfWPFControl.foregroundMainGraphPanel ).clearXMarkers();
 
@@ -935,6 +936,7 @@ namespace IXRIRIO.Trovis3730_SIF
 						if( graphPoints.Count > MAX_POINTS )
 						{
 							removePoints( ref a_fTime );
+							intKey = (UInt32)Math.Round( a_fTime * 10 );
 						}
 						// If there is a point with a smaller timestamp -> there was a next tab
 						// The last points has to be removed

@@ -44,9 +44,9 @@ namespace IXRIRIO.Trovis3730_SIF
 
 				CReadWriteParameter rwparam = new CReadWriteParameter { id = m_parentSif.samplingTimeSSPID };
 				m_protocolAdapter.readGroupAsync(strAsyncSamplingTimeGroupID, new CReadWriteParameter[] { rwparam });
-				// Blocks until the async read stamps the parameter; with no answer this loop never
-				// ends and the thread never stops.
-				while (rwparam.timeStamp == 0)
+				// Blocks until the async read stamps the parameter or the thread is told to stop;
+				// either way the group is cleared below.
+				while (rwparam.timeStamp == 0 && m_bTerminate == false)
 				{
 					System.Threading.Thread.Sleep(20);
 				}
@@ -141,8 +141,9 @@ namespace IXRIRIO.Trovis3730_SIF
 			}
 			catch (Exception)
 			{
+				// Any exception ends the worker with result 1 instead of the normal 0.
+				return 1;
 			}
-			// Any exception ends the worker silently with result 0.
 			return 0;
 		}
 	}
@@ -173,9 +174,8 @@ namespace IXRIRIO.Trovis3730_SIF
 				string strRawValue = "";
 				CReadWriteParameter rwparam = new CReadWriteParameter { id = m_parentSif.samplingTimeSSPID };
 				m_protocolAdapter.readGroupAsync(strAsyncSamplingTimeGroupID, new CReadWriteParameter[] { rwparam });
-				// Blocks until the async read stamps the parameter; without an answer the thread
-				// never stops.
-				while (rwparam.timeStamp == 0)
+				// Blocks until the async read stamps the parameter or the thread is told to stop.
+				while (rwparam.timeStamp == 0 && m_bTerminate == false)
 				{
 					System.Threading.Thread.Sleep(20);
 				}
@@ -259,6 +259,7 @@ namespace IXRIRIO.Trovis3730_SIF
 			}
 			catch (Exception)
 			{
+				return 1;
 			}
 			return 0;
 		}
