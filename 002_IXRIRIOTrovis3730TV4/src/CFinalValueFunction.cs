@@ -164,8 +164,6 @@ namespace IXRIRIO.Trovis3730_TV4
                         m_communication.writeSyncWithMessageQueue(CMD_OPERATING_MODE_WRITE, DATA_AUTO);
                     }
                 }
-
-                m_communication.errorResultEvent -= Communication_errorResultEvent;
             }
 
             finally
