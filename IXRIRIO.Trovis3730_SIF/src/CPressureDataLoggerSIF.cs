@@ -363,7 +363,7 @@ namespace IXRIRIO.Trovis3730_SIF
 			String[] myData = new String[4];
 			byte nResult = Result.ERROR;
 
-			Double sam = 0.0;
+			Double fSamplingTime = 0.0;
 			try
 			{
 				
@@ -372,7 +372,7 @@ namespace IXRIRIO.Trovis3730_SIF
 				{
 					// The raw sampling time from the device is an integer scaled by
 					// samplingTimeConversion, 0.1 by default, so 5 gives 0.5 s.
-					sam = int.Parse( sData ) * m_fSamplingTimeConversion;
+					fSamplingTime = int.Parse( sData ) * m_fSamplingTimeConversion;
 				}
 				else
 				{
@@ -401,7 +401,7 @@ namespace IXRIRIO.Trovis3730_SIF
 				// The last two hex characters of a block give its block number; only when it is
 				// above 0 are the next three blocks read.
 				Int32 nBlockNr = Convert.ToInt32( myData[0].Substring( myData[0].Length - 2 ), 16 );
-				decompressAndAddData( myData[0], sam );
+				decompressAndAddData( myData[0], fSamplingTime );
 				if( nBlockNr > 0 )
 				{
 					// Progress runs 1, 6, 11, 16 and finally 21, matching getReadItemCount.
@@ -418,7 +418,7 @@ namespace IXRIRIO.Trovis3730_SIF
 						}
 						if( ( nResult & Result.ERROR ) == 0 ) //Success
 						{
-							decompressAndAddData( myData[i + 1], sam );
+							decompressAndAddData( myData[i + 1], fSamplingTime );
 						}
 						else
 						{
@@ -440,7 +440,7 @@ namespace IXRIRIO.Trovis3730_SIF
 					{
 						for( Int32 i = 0; i < 4; i++ )
 						{
-							decompressAndAddData( myData[i], sam );
+							decompressAndAddData( myData[i], fSamplingTime );
 						}
 					}
 				}
@@ -845,8 +845,8 @@ namespace IXRIRIO.Trovis3730_SIF
 				m_nLastBlockNr = nBlockNr;
 
 				// Startzeit (sek) im Datenpaket einlesen
-				Double w = (UInt32)( ( ( ( nData[3] << 8 ) + nData[2] << 8 ) + nData[1] << 8 ) + nData[0] );
-				Double newT = w * 0.1;
+				Double fRawStartTime = (UInt32)( ( ( ( nData[3] << 8 ) + nData[2] << 8 ) + nData[1] << 8 ) + nData[0] );
+				Double newT = fRawStartTime * 0.1;
 
 				// ggf. virt. Z-Achse verschieben
 				if( m_fT == 0 ) // Erster Initialzustand für m_fT
@@ -880,10 +880,10 @@ namespace IXRIRIO.Trovis3730_SIF
 				for( Int32 i = 4; i < nData.Length - 1; )
 				{
 					// Byte mit Zeitindex ist unterschiedlich
-					Byte x = 0;
+					Byte timeOffset10ms = 0;
 					if( i > 4 )
 					{
-						x = nData[i];
+						timeOffset10ms = nData[i];
 						i++;
 					}
 
@@ -891,25 +891,25 @@ namespace IXRIRIO.Trovis3730_SIF
 					if( nBlockNr == 0 && i == 172 ) break;
 
 					// Zeit: Startzeit + Zeitindex * Abtastzeit
-					Double a_fTime = newT + x * a_fSamplingTime - m_fT;
+					Double fPointTime = newT + timeOffset10ms * a_fSamplingTime - m_fT;
 
 					// einen 32-Bit Wert einlesen
-					Int32 value_ = ( (((nData[i + 3] << 8) + nData[i + 2] << 8) + nData[i + 1] << 8) + nData[i] );
+					Int32 nRecord = ( (((nData[i + 3] << 8) + nData[i + 2] << 8) + nData[i + 1] << 8) + nData[i] );
 					i += 4;
 
 					// Punkt zeichnen
 
-					UInt32 xByte = (UInt32)( value_ & 0xFF ) / 50;
-					UInt32 ab50 = (UInt32)( value_ & 0xFF ) % 50;
-					UInt32 zByte = ab50 / 10;
-					UInt32 abhzByte = ab50 % 10;
-					UInt32 yByte = (UInt32)( value_ & 0xFF000000 ) >> 24;
-					UInt32 w1Byte = (UInt32)( value_ & 0xFF0000 ) >> 16;
-					UInt32 w2Byte = (UInt32)( value_ & 0xFF00 ) >> 8;
+					UInt32 xHighByte = (UInt32)( nRecord & 0xFF ) / 50;
+					UInt32 weHighBytes = (UInt32)( nRecord & 0xFF ) % 50;
+					UInt32 wHighByte = weHighBytes / 10;
+					UInt32 eHighByte = weHighBytes % 10;
+					UInt32 xLowByte = (UInt32)( nRecord & 0xFF000000 ) >> 24;
+					UInt32 wLowByte = (UInt32)( nRecord & 0xFF0000 ) >> 16;
+					UInt32 eLowByte = (UInt32)( nRecord & 0xFF00 ) >> 8;
 
-					Double fErrorValue = ( ( xByte * 256 + yByte ) / 10.0 ) - 7.5;
-					Double fSetValue = ( ( zByte * 256 + w1Byte ) / 10.0 ) - 7.5;
-					Double fPositionValue = ( ( abhzByte * 256 + w2Byte ) / 10.0 ) - 127.5;
+					Double fPositionValue = ( ( xHighByte * 256 + xLowByte ) / 10.0 ) - 7.5;
+					Double fSetValue = ( ( wHighByte * 256 + wLowByte ) / 10.0 ) - 7.5;
+					Double fErrorValue = ( ( eHighByte * 256 + eLowByte ) / 10.0 ) - 127.5;
 
 					// Two little-endian bytes after the 32-bit value hold the output pressure; it
 					// is divided by 1000 when plotted, so 2500 is drawn as 2.5 bar.
@@ -918,25 +918,25 @@ namespace IXRIRIO.Trovis3730_SIF
 					i += 2;
 
 					// add points
-					UInt32 intKey = (UInt32)Math.Round( a_fTime * 10 );
+					UInt32 intKey = (UInt32)Math.Round( fPointTime * 10 );
 					// This in-place update relies on all four graphs having the same count and
 					// order, which the paired Add and RemoveRange calls keep.
 					if( m_XCoordinateDictionary.ContainsKey( intKey ) )
 					{
 						// Update
 						Int32 nPos = m_XCoordinateDictionary[intKey];
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[0] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = a_fTime, y = fErrorValue, isVisible = true };
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[1] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = a_fTime, y = fSetValue, isVisible = true };
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[2] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = a_fTime, y = fPositionValue, isVisible = true };
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[3] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = a_fTime, y = nAirPressure / 1000.0, isVisible = true };
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[0] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = fPointTime, y = fPositionValue, isVisible = true };
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[1] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = fPointTime, y = fSetValue, isVisible = true };
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[2] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = fPointTime, y = fErrorValue, isVisible = true };
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[3] ).dataCore.graphPoints[nPos] = new TGraphPoint { x = fPointTime, y = nAirPressure / 1000.0, isVisible = true };
 					}
 					else
 					{
 						// Erste 500000 Punkte nicht entfernen
 						if( graphPoints.Count > MAX_POINTS )
 						{
-							removePoints( ref a_fTime );
-							intKey = (UInt32)Math.Round( a_fTime * 10 );
+							removePoints( ref fPointTime );
+							intKey = (UInt32)Math.Round( fPointTime * 10 );
 						}
 						// If there is a point with a smaller timestamp -> there was a next tab
 						// The last points has to be removed
@@ -956,21 +956,21 @@ namespace IXRIRIO.Trovis3730_SIF
 						}
 
 						// Entdecken einer Zeitlücke > Abtastzeit, Rekonstruktion von geschriebener Zeit
-						if( graphPoints.Count > 0 && a_fTime - graphPoints[graphPoints.Count - 1].x > ( ( 4 * a_fSamplingTime ) + 10 ) )
+						if( graphPoints.Count > 0 && fPointTime - graphPoints[graphPoints.Count - 1].x > ( ( 4 * a_fSamplingTime ) + 10 ) )
 						{
 							clearView();
-							m_fT = newT + ( x * a_fSamplingTime );
+							m_fT = newT + ( timeOffset10ms * a_fSamplingTime );
 							initComment();
-							a_fTime = 0;
+							fPointTime = 0;
 							intKey = 0;
 						}
 
 						// Note the new X-Coordinate, saved as 10th mSec
 						m_XCoordinateDictionary.Add( intKey, graphPoints.Count );
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[0] ).dataCore.graphPoints.Add( new TGraphPoint { x = a_fTime, y = fErrorValue, isVisible = true } );
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[1] ).dataCore.graphPoints.Add( new TGraphPoint { x = a_fTime, y = fSetValue, isVisible = true } );
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[2] ).dataCore.graphPoints.Add( new TGraphPoint { x = a_fTime, y = fPositionValue, isVisible = true } );
-						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[3] ).dataCore.graphPoints.Add( new TGraphPoint { x = a_fTime, y = nAirPressure / 1000.0, isVisible = true } );
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[0] ).dataCore.graphPoints.Add( new TGraphPoint { x = fPointTime, y = fPositionValue, isVisible = true } );
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[1] ).dataCore.graphPoints.Add( new TGraphPoint { x = fPointTime, y = fSetValue, isVisible = true } );
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[2] ).dataCore.graphPoints.Add( new TGraphPoint { x = fPointTime, y = fErrorValue, isVisible = true } );
+						( (CPointLineGraph)m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children[3] ).dataCore.graphPoints.Add( new TGraphPoint { x = fPointTime, y = nAirPressure / 1000.0, isVisible = true } );
 					}
 				}
 				update();
