@@ -292,15 +292,15 @@ namespace IXRIRIO.Trovis3730_SIF
       DrawingContext gr = (DrawingContext)a_graphics;
       Rect rect = (Rect)a_Rect;
 
-      CIGfWPF a_criGfWPF = new CIGfWPF();
-      a_criGfWPF.Width = rect.Width;
-      a_criGfWPF.Height = rect.Height;
-      a_criGfWPF.toolbar.Visibility = System.Windows.Visibility.Collapsed;
+      CIGfWPF ctrlIGfWPF = new CIGfWPF();
+      ctrlIGfWPF.Width = rect.Width;
+      ctrlIGfWPF.Height = rect.Height;
+      ctrlIGfWPF.toolbar.Visibility = System.Windows.Visibility.Collapsed;
       // The print copy gets its own title block, because one WPF element cannot belong to two
       // visual trees.
-      a_criGfWPF.titleElement = new System.Windows.Controls.TextBlock() { Text = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).Text, FontSize = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).FontSize, Margin = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).Margin, TextAlignment = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).TextAlignment };
-      a_criGfWPF.legendAreaStackPanel.Children.Add(new System.Windows.Controls.Border() { Height = 50 });
-      a_criGfWPF.comment = getComment();
+      ctrlIGfWPF.titleElement = new System.Windows.Controls.TextBlock() { Text = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).Text, FontSize = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).FontSize, Margin = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).Margin, TextAlignment = ((System.Windows.Controls.TextBlock)m_ctrlIGfWPFControl.titleElement).TextAlignment };
+      ctrlIGfWPF.legendAreaStackPanel.Children.Add(new System.Windows.Controls.Border() { Height = 50 });
+      ctrlIGfWPF.comment = getComment();
 
       //create xaxe
       CXAxe newXAxe = new CXAxe();
@@ -308,7 +308,7 @@ namespace IXRIRIO.Trovis3730_SIF
       newXAxe.axeCore = new CTAxeCore(m_ctrlIGfWPFControl.XAxes[0].axeCore);
       newXAxe.absoluteMin = newXAxe.currentMin;
       newXAxe.absoluteRange = newXAxe.currentRange;
-      a_criGfWPF.XAxes.Add(newXAxe);
+      ctrlIGfWPF.XAxes.Add(newXAxe);
 
       //create yaxes
       foreach (CYAxe yAxe in m_ctrlIGfWPFControl.YAxes)
@@ -320,10 +320,10 @@ namespace IXRIRIO.Trovis3730_SIF
         newYAxe.yAxePlacement = yAxe.yAxePlacement;
         newYAxe.keepScalesSmall = false;
 
-        a_criGfWPF.YAxes.Add(newYAxe);
+        ctrlIGfWPF.YAxes.Add(newYAxe);
       }
 
-      createGrid(a_criGfWPF);
+      createGrid(ctrlIGfWPF);
 
       //create graph
       foreach (CPointLineGraph graph in m_ctrlIGfWPFControl.foregroundMainGraphPanel.Children)
@@ -342,19 +342,19 @@ namespace IXRIRIO.Trovis3730_SIF
         newGraph.xAxeCore = newXAxe.axeCore;
         // Each printed graph is bound to the axis at the same index as its live axis, because the
         // y axes are copied in the same order.
-        newGraph.yAxeCore = a_criGfWPF.YAxes[getYAxeIndex(graph)].axeCore;
+        newGraph.yAxeCore = ctrlIGfWPF.YAxes[getYAxeIndex(graph)].axeCore;
 
-        a_criGfWPF.foregroundMainGraphPanel.Children.Add(newGraph);
+        ctrlIGfWPF.foregroundMainGraphPanel.Children.Add(newGraph);
       }
 
       //Größe aktualisieren und zeichnen
-      ((UIElement)a_criGfWPF).Measure(rect.Size);
-      ((UIElement)a_criGfWPF).Arrange(new Rect(rect.Size));
-      ((UIElement)a_criGfWPF).InvalidateVisual();
-      ((UIElement)a_criGfWPF).UpdateLayout();
+      ((UIElement)ctrlIGfWPF).Measure(rect.Size);
+      ((UIElement)ctrlIGfWPF).Arrange(new Rect(rect.Size));
+      ((UIElement)ctrlIGfWPF).InvalidateVisual();
+      ((UIElement)ctrlIGfWPF).UpdateLayout();
 
       //create visual brush
-      VisualBrush visBrush = new VisualBrush(a_criGfWPF);
+      VisualBrush visBrush = new VisualBrush(ctrlIGfWPF);
       visBrush.Stretch = Stretch.None;
       visBrush.AlignmentX = AlignmentX.Left;
       visBrush.AlignmentY = AlignmentY.Top;
@@ -941,12 +941,12 @@ namespace IXRIRIO.Trovis3730_SIF
 
       // If block number 0 arrives after a higher number, the device has started a new pass, and
       // the view is cleared before this block is added.
-      int i2 = bArray[bArray.Length-1];
-      if(i2 == 0 && m_nLastBlockNr > 0)
+      int nBlockNr = bArray[bArray.Length-1];
+      if(nBlockNr == 0 && m_nLastBlockNr > 0)
       {
         clearView();
       }
-      m_nLastBlockNr = i2;
+      m_nLastBlockNr = nBlockNr;
 
       //Erster Zeitstempel holen (Milisekunden runden!)
       double fTime = (((((uint)bArray[3])<<8)+((uint)bArray[2])<<8)+((uint)bArray[1])<<8)+((uint)bArray[0]);
@@ -992,7 +992,7 @@ namespace IXRIRIO.Trovis3730_SIF
         }
         // In a block whose last byte is 0, parsing stops at byte 172 and the rest of that block is
         // ignored.
-        if(i2 == 0 && pos == 172)
+        if(nBlockNr == 0 && pos == 172)
         {
           break;
         }
@@ -1417,16 +1417,16 @@ namespace IXRIRIO.Trovis3730_SIF
         if(maxX>m_ctrlIGfWPFControl.XAxes[0].axeCore.currentMax) //schiebe Fenster
         {
           CAxeCore core = m_ctrlIGfWPFControl.XAxes[0].axeCore;
-          // o is true when the view is within 1 % of the right end. Only then does the window
-          // follow the new data.
-          bool o = core.absoluteMax-core.currentMax<core.absoluteRange/100;
+          // bXAxisLocked is true when the view is within 1 % of the right end. Only then does the
+          // window follow the new data.
+          bool bXAxisLocked = core.absoluteMax-core.currentMax<core.absoluteRange/100;
 
           if(maxX > core.absoluteMax)
           {
             // The absolute range is extended past the newest point by a tenth of the visible
             // range.
             core.absoluteRange = maxX-core.absoluteMin+core.currentRange/10;
-            if(o)
+            if(bXAxisLocked)
             {
               core.currentMin = core.absoluteMax-core.currentRange;
             }
