@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Windows.Threading;
 using IXRIRIO.BaseInterfacesAndTypes;
 using IXRIRIO.BaseResourceManager;
 using IXRIRIO.CommonWPFControls;
@@ -12,7 +11,6 @@ using IXRIRIO.TrovisCommonSIF;
 using IXRIRIO.TurboDataSet;
 using IXRIRIO.TV4Interfaces;
 using IXRIRIO.Trovis3730_TV4;
-using System;
 
 using System.Collections.Generic;
 using System.IO;
@@ -71,7 +69,7 @@ namespace IXRIRIO.Trovis3730_SIF
     {
       get
       {
-        return (CWPFInvokeWrapper)(DispatcherObject)m_ctrlFrameworkElement;
+        return (CWPFInvokeWrapper)m_ctrlFrameworkElement;
       }
     }
 
@@ -348,10 +346,10 @@ namespace IXRIRIO.Trovis3730_SIF
       }
 
       //Größe aktualisieren und zeichnen
-      ((UIElement)ctrlIGfWPF).Measure(rect.Size);
-      ((UIElement)ctrlIGfWPF).Arrange(new Rect(rect.Size));
-      ((UIElement)ctrlIGfWPF).InvalidateVisual();
-      ((UIElement)ctrlIGfWPF).UpdateLayout();
+      ctrlIGfWPF.Measure(rect.Size);
+      ctrlIGfWPF.Arrange(new Rect(rect.Size));
+      ctrlIGfWPF.InvalidateVisual();
+      ctrlIGfWPF.UpdateLayout();
 
       //create visual brush
       VisualBrush visBrush = new VisualBrush(ctrlIGfWPF);

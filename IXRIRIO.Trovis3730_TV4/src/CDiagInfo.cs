@@ -455,7 +455,7 @@ namespace IXRIRIO.Trovis3730_TV4
             a_params[5].doubleValue = nIndDN;
             a_params[6].doubleValue = nIndPEnd;
 
-            return (CSimpleActionResult)true;
+            return true;
         }
     } // End class CDiagInfo
 } // End namespace IXRIRIO.Trovis3730_TV4

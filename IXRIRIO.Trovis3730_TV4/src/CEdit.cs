@@ -15,7 +15,7 @@ namespace IXRIRIO.Trovis3730_TV4
         public static CSimpleActionResult EditPassword(IList<ITreeItem> a_data, IApplicationInfo a_info, IList<IDelayedOperation> a_delayedOperations)
         {
             CModifyPasswordESD obj = new CModifyPasswordESD();
-            return (CSimpleActionResult)obj.work(a_data, a_info);
+            return obj.work(a_data, a_info);
         }
 
         /// <summary>

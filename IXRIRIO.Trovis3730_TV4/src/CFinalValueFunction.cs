@@ -200,7 +200,7 @@ namespace IXRIRIO.Trovis3730_TV4
             CFinalValueFunction finalValueModification = new CFinalValueFunction();
 
             // The digital variant is never possible here, so the analog dialog is always used.
-            return (CSimpleActionResult)finalValueModification.work(a_args, a_info, false);
+            return finalValueModification.work(a_args, a_info, false);
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace IXRIRIO.Trovis3730_TV4
             CFinalValueFunction finalValueModification = new CFinalValueFunction();
 
             // Lets the valve application type decide between the digital and the analog dialog.
-            return (CSimpleActionResult)finalValueModification.work(a_args, a_info, true);
+            return finalValueModification.work(a_args, a_info, true);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace IXRIRIO.Trovis3730_TV4
       m_ctrlValueSlider.Maximum = a_fMax;
     }
 
-    private void m_ctrlTimer_Tick(object? sender, EventArgs e)
+    private void m_ctrlTimer_Tick(object sender, EventArgs e)
     {
       // Stopped first so a second tick cannot start another read before this one answers.
       m_ctrlTimer.IsEnabled = false;
@@ -76,20 +76,20 @@ namespace IXRIRIO.Trovis3730_TV4
       }
     }
 
-    private void Window_Loaded(object? sender, RoutedEventArgs e)
+    private void Window_Loaded(object sender, RoutedEventArgs e)
     {
       m_communication.readAsyncResultEvent += new ReadResultEventHandler(Communication_readAsyncResultEvent);
       m_communication.writeAsyncResultEvent += new WriteResultEventHandler(Communication_writeAsyncResultEvent);
       m_communication.errorResultEvent += new ErrorEventHandler(Communication_errorResultEvent);
       // Result events are raised through this window's dispatcher, so the handlers may touch
       // controls directly.
-      m_communication.invokeObject = (CWPFInvokeWrapper)(DispatcherObject)this;
+      m_communication.invokeObject = (CWPFInvokeWrapper)this;
 
       m_nReadCommandInQueue = CMD_FINAL_POSITION_VALUE;
       m_communication.readAsync(CMD_FINAL_POSITION_VALUE.ToString());
     }
 
-    private void Communication_errorResultEvent(object? a_Sender, IErrorEventArg a_EventArgs)
+    private void Communication_errorResultEvent(object a_Sender, IErrorEventArg a_EventArgs)
     {
       // Any error ends the pending read and the write chain, so closing is no longer blocked.
       m_nReadCommandInQueue = 0;
@@ -112,7 +112,7 @@ namespace IXRIRIO.Trovis3730_TV4
       }
     }
 
-    private void Communication_readAsyncResultEvent(object? a_Sender, IReadItemEventArg a_ReadEventArgs)
+    private void Communication_readAsyncResultEvent(object a_Sender, IReadItemEventArg a_ReadEventArgs)
     {
       m_nReadCommandInQueue = 0;
       m_ctrlCurrentValueTextBox.Text = a_ReadEventArgs.Value;
@@ -132,7 +132,7 @@ namespace IXRIRIO.Trovis3730_TV4
       }
     }
 
-    private void Communication_writeAsyncResultEvent(object? a_Sender, IWriteItemEventArg a_EventArgs)
+    private void Communication_writeAsyncResultEvent(object a_Sender, IWriteItemEventArg a_EventArgs)
     {
       // Write chain: final value, then status quality set to DATA_GOOD, then limit set to 0; only
       // after the last step are the button and polling enabled again.
@@ -172,7 +172,7 @@ namespace IXRIRIO.Trovis3730_TV4
       m_communication.writeAsync(CMD_FINAL_VALUE.ToString(), m_ctrlValueSlider.Value);
     }
 
-    private void Window_Closing(object? sender, System.ComponentModel.CancelEventArgs e)
+    private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
     {
       m_bClosing = true;
 

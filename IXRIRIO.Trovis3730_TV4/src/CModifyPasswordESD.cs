@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Threading;
 using IXRIRIO.CommonWPFControls;
 using IXRIRIO.CoreObjects;
 using IXRIRIO.StandardTrovisCommonTools3;
@@ -48,7 +47,7 @@ namespace IXRIRIO.Trovis3730_TV4
 
         // The write runs synchronously, with its error events raised through the password dialog's
         // dispatcher.
-        ctrlEasyCommunicationAdapter.invokeObject = (CWPFInvokeWrapper)(DispatcherObject)m_dlgEditPasswort;
+        ctrlEasyCommunicationAdapter.invokeObject = (CWPFInvokeWrapper)m_dlgEditPasswort;
         ctrlEasyCommunicationAdapter.errorResultEvent += new ErrorEventHandler(m_communication_errorResultEvent);
 
         bool bResult = ctrlEasyCommunicationAdapter.writeSyncWithMessageQueue(a_data[4].Value, strPassword);
@@ -68,7 +67,7 @@ namespace IXRIRIO.Trovis3730_TV4
     /// </summary>
     /// <param name="a_Sender"></param>
     /// <param name="a_EventArgs"></param>
-    private void m_communication_errorResultEvent(Object? a_Sender, IErrorEventArg a_EventArgs)
+    private void m_communication_errorResultEvent(Object a_Sender, IErrorEventArg a_EventArgs)
     {
       // The error text is split into message text and hyperlink text for the message box.
       CEdit.splitMessageBoxText(a_EventArgs.error, out string strMessageBoxText, out string strHyperinkText);
