@@ -380,7 +380,7 @@ namespace IXRIRIO.Trovis3730_SIF
       bool bErrors = false;
       string strData = "";
       string[] arrstrData = new string[4];
-      byte nResult = 1;
+      byte nResult = Result.ERROR;
       double fSamplingTime = 0.0;
 
       //Read Datenlogger Zeitbasis
@@ -388,7 +388,7 @@ namespace IXRIRIO.Trovis3730_SIF
       {
         readItem(m_strSamplingTimeSSPID,out strData,out nResult);
 
-        if((nResult&1)==0)
+        if((nResult&Result.ERROR)==0)
         {
           // nonformatted TURBOLINK format, V1.2+
           fSamplingTime = (Int32.Parse(strData)*m_fSamplingTimeConversion);
@@ -417,11 +417,11 @@ namespace IXRIRIO.Trovis3730_SIF
       }
       catch
       {
-        nResult = 1;
+        nResult = Result.ERROR;
         bErrors = true;
       }
 
-      if((nResult&1)==0)
+      if((nResult&Result.ERROR)==0)
       {
         int nPos = Convert.ToInt32(arrstrData[0].Substring(arrstrData[0].Length-2),16);
         //Block in der Mitte
@@ -439,10 +439,10 @@ namespace IXRIRIO.Trovis3730_SIF
             }
             catch
             {
-              nResult = 1;
+              nResult = Result.ERROR;
               bErrors = true;
             }
-            if((nResult&1)==0)
+            if((nResult&Result.ERROR)==0)
             {
               decompressAndAddData(arrstrData[i+1],fSamplingTime);
             }
@@ -1370,10 +1370,9 @@ namespace IXRIRIO.Trovis3730_SIF
       }
 
       a_strData = param.data;
-      // A result of 0 means success and 1 means an error. Callers test bit 0.
-      a_nResult = 0;
+      a_nResult = Result.OPERATION_OK;
       if(param.errorEnum!=IXRIRIO.BaseInterfacesAndTypes.RWParameterErrorEnum.NO_ERROR)
-        a_nResult = 1;
+        a_nResult = Result.ERROR;
       
       m_protocolAdapter.clearGroup(guid);
 

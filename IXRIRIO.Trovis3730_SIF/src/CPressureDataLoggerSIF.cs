@@ -1050,9 +1050,8 @@ namespace IXRIRIO.Trovis3730_SIF
 		{
 			// Berechnung des Kommentar für das Diagramm
 			Int64 t = (Int64)m_fT;
-			// TimeSpan ticks are 100 ns, so whole seconds times 10,000,000; the fraction of m_fT
-			// is dropped. Example: 3725.9 s shows as 01:02:05.
-			TimeSpan tElapsed = new TimeSpan( t * 10000000 );
+			// The fraction of m_fT is dropped. Example: 3725.9 s shows as 01:02:05.
+			TimeSpan tElapsed = new TimeSpan( t * TimeSpan.TicksPerSecond );
 			return "t= " + tElapsed.ToString() + " [d.h:min:sec]";
 		}
 

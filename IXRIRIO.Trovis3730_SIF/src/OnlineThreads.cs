@@ -110,7 +110,7 @@ namespace IXRIRIO.Trovis3730_SIF
 					}
 					for (int i = 0; i < SSPids.Length; i++)
 					{
-						if ((SSPerrors[i] & 1) == 0)
+						if ((SSPerrors[i] & Result.ERROR) == 0)
 						{
 							// Data is decompressed with the interval known before this pass; an
 							// interval read in the same pass applies from the next one.
@@ -231,7 +231,7 @@ namespace IXRIRIO.Trovis3730_SIF
 					}
 					for (int i = 0; i < SSPids.Length; i++)
 					{
-						if ((SSPerrors[i] & 1) == 0)
+						if ((SSPerrors[i] & Result.ERROR) == 0)
 						{
 							if (SSPids[i] == m_parentSif.kompDataLoggerSSPID)
 							{

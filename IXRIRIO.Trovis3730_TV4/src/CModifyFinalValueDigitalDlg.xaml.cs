@@ -21,8 +21,8 @@ namespace IXRIRIO.Trovis3730_TV4
         /// These fields hold the command still awaiting a reply, with CMD_NO meaning idle;
         /// Window_Closing uses them to put off closing until replies arrive.
         /// </summary>
-        private int m_nReadCommandInQueue = 0;
-        private int m_nWriteCommandInQueue = 0;
+        private int m_nReadCommandInQueue = CMD_NO;
+        private int m_nWriteCommandInQueue = CMD_NO;
         private bool m_bClosing = false;
 
         private DispatcherTimer m_ctrlTimer;

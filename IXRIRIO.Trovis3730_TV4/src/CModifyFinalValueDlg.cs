@@ -92,8 +92,8 @@ namespace IXRIRIO.Trovis3730_TV4
     private void Communication_errorResultEvent(object a_Sender, IErrorEventArg a_EventArgs)
     {
       // Any error ends the pending read and the write chain, so closing is no longer blocked.
-      m_nReadCommandInQueue = 0;
-      m_nWriteCommandInQueue = 0;
+      m_nReadCommandInQueue = CMD_NO;
+      m_nWriteCommandInQueue = CMD_NO;
 
       m_ctrlDeviceErrorImage.ToolTip = a_EventArgs.error;
       m_ctrlDeviceImage.Visibility = Visibility.Hidden;
@@ -114,7 +114,7 @@ namespace IXRIRIO.Trovis3730_TV4
 
     private void Communication_readAsyncResultEvent(object a_Sender, IReadItemEventArg a_ReadEventArgs)
     {
-      m_nReadCommandInQueue = 0;
+      m_nReadCommandInQueue = CMD_NO;
       m_ctrlCurrentValueTextBox.Text = a_ReadEventArgs.Value;
 
       m_ctrlDeviceImage.Visibility = Visibility.Hidden;
