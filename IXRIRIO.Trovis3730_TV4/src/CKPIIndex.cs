@@ -221,7 +221,7 @@ namespace IXRIRIO.Trovis3730_TV4
             int generalSpecsComplete = a_params[8].intValue;
 
             // CharacteristicData eines KHV der Charakteristik eins aufwärts übergeben.
-            double xened;
+            double xEnd;
             double[] CharacteristicData = new double[22];
             for (int i = 0; i < 22; i++)
             {
@@ -231,28 +231,28 @@ namespace IXRIRIO.Trovis3730_TV4
             }
 
             // X Ende berechnen
-            xened = 0;
-            // xened is taken from the last non-zero point, at (i*5 - 2.5)/100. Example: i = 10
+            xEnd = 0;
+            // xEnd is taken from the last non-zero point, at (i*5 - 2.5)/100. Example: i = 10
             // gives 0.475. For i = 0 the value is -0.025, and with no non-zero point it stays 0.
             for (int i = 0; i < 22; i++)
             {
                 if (CharacteristicData[i] > 0)
                 {
-                    xened = (i * 5 - 2.5) / 100;
-                    if (xened > 1) { xened = 1; }
+                    xEnd = (i * 5 - 2.5) / 100;
+                    if (xEnd > 1) { xEnd = 1; }
                 }
             }
 
             //Enddruck am Stellungsregler berechnen in Abhängigkeit vom Stellungsreglertypen.
             double p2max;
-            // Listed types use the fourth power of xened, all others the square.
+            // Listed types use the fourth power of xEnd, all others the square.
             if (valveType == 1 | valveType == 2 | valveType == 4 | valveType == 6 | valveType == 8)
             {
-                p2max = Math.Pow(xened, 4) * actioningRange;
+                p2max = Math.Pow(xEnd, 4) * actioningRange;
             }
             else
             {
-                p2max = Math.Pow(xened, 2) * actioningRange;
+                p2max = Math.Pow(xEnd, 2) * actioningRange;
             }
 
             // Differenzdruck am Stellungsregler.
