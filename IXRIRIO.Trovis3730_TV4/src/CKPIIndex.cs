@@ -180,8 +180,8 @@ namespace IXRIRIO.Trovis3730_TV4
 
             // Example: a positioningSpeed of 3600 gives 99.6e-6. The input is divided by 3600
             // before scaling.
-            double dElZulane = 99.6e-6 * (positioningSpeed / 3600);
-            if (generalSpecsComplete == 0) { dElZulane = -1; }
+            double dElectricEnergyConsumption = 99.6e-6 * (positioningSpeed / 3600);
+            if (generalSpecsComplete == 0) { dElectricEnergyConsumption = -1; }
 
             int customerroleindex = ((IOperatingMode)a_info.getAdditionalValue("OperatingMode")).getUserLevel();
             if (customerroleindex == 2) //CR_SERVICE
@@ -190,14 +190,14 @@ namespace IXRIRIO.Trovis3730_TV4
             }
             else
             {
-                if (dElZulane > -1.001 && dElZulane < -0.999) //wenn Fehler (bei -1)
+                if (dElectricEnergyConsumption > -1.001 && dElectricEnergyConsumption < -0.999) //wenn Fehler (bei -1)
                 {
                     a_params[1].Value = "Fehler, siehe Tooltip";
                     
                 }
                 else
                 { 
-                    a_params[1].doubleValue = dElZulane;
+                    a_params[1].doubleValue = dElectricEnergyConsumption;
                 }
                 
             }
